@@ -562,11 +562,12 @@ public class PlayerControl : MonoBehaviour
 		if(!startMoving_){return;}
 
 		SetGravityAndRotation();
+		Vector3 gPerimeter;
 
 		if(!movingForward_ || moveFloat < float.Epsilon)
 		{
 			//if it's not moving forward, let gravity pull you down
-			Vector3 gPerimeter = new Vector3(Time.deltaTime * Physics2D.gravity.x, Time.deltaTime * Physics2D.gravity.y);
+			gPerimeter = new Vector3(Time.deltaTime * Physics2D.gravity.x, Time.deltaTime * Physics2D.gravity.y);
 
 			// While falling, gravity builds up only in the air, and the sideways part is removed.
 			if(!grounded_)
@@ -600,7 +601,7 @@ public class PlayerControl : MonoBehaviour
 			moveDirection_ = new Vector3(moveDirection_.x, maxSpeed * moveFloat, 0);
 		}
 		
-		Vector3 gPerimeter = new Vector3(0,0,0);
+		gPerimeter = new Vector3(0,0,0);
 		gPerimeter.x = Time.deltaTime * Physics2D.gravity.x;
 		gPerimeter.y = Time.deltaTime * Physics2D.gravity.y;
 		
