@@ -249,7 +249,7 @@ public class PlayerControl : MonoBehaviour
 		if(groundTimer_ > 0f)
 		{
 			groundTimer_ -= Time.deltaTime;
-			if(groundTimer_ < 0f)
+			if(groundTimer_ <= 0f)
 			{
 				grounded_ = false;
 			}
@@ -356,7 +356,7 @@ public class PlayerControl : MonoBehaviour
 		GameStateManager.Instance.score = 0;
 
 		jumpTimer_ = -1f;
-		groundTimer_ = -1f;
+		groundTimer_ = groundTimerMax_;
 		
 		grounded_ = true;
 
