@@ -69,12 +69,12 @@ namespace UnityEngine
 
 		internal static IEnumerable<MonoBehaviour> Behaviours()
 		{
-			return objects_.Where(go => go.activeInHierarchy).SelectMany(go => go.components_.OfType<MonoBehaviour>()).ToList();
+			return Object.FindObjectsOfType<MonoBehaviour>();
 		}
 
 		internal static IEnumerable<Collider> Colliders()
 		{
-			return objects_.Where(go => go.activeInHierarchy).SelectMany(go => go.components_.OfType<Collider>()).Where(c => c.enabled).ToList();
+			return Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
 		}
 
 		static void Call(string message)
