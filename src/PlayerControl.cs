@@ -523,6 +523,7 @@ public class PlayerControl : MonoBehaviour
 			Physics2D.gravity = new Vector2(0, gravityValue_);
 			scale = new Vector2(-pScale_, -pScale_);
 
+			this.gameObject.transform.eulerAngles = new Vector3(0f,0f,0f);
 			jumpDir_ = new Vector2(0, -jumpForce);
 		}
 		else if(playerDir_ == PlayerDirection.PD_Up)

@@ -265,12 +265,12 @@ public class Rankings : MonoBehaviour {
 				Rect rect = new Rect(friendPhotoList_[i2].sprite.rect.x,
 				                     friendPhotoList_[i2].sprite.rect.y,
 				                     128,128);
-				// Without a texture the slot keeps its previous sprite.
+				// Without a texture the slot stays hidden.
 				if(list[i].texture != null){
 					friendPhotoList_[i2].sprite = Sprite.Create(list[i].texture, rect, new Vector2(0.5f,0.5f));
+					friendPhotoList_[i2].enabled = true;
+					friendPhotoBorderList_[i2].enabled = true;
 				}
-				friendPhotoList_[i2].enabled = true;
-				friendPhotoBorderList_[i2].enabled = true;
 			}
 			i2++;
 

@@ -45,7 +45,7 @@ public class RankingsButton : MonoBehaviour {
 				// Without touches, on desktop the hover scale is reset each frame; the mouse check
 				// below may enlarge it again.
 				transform.localScale = new Vector3(GameManager.buttonDefaultSize_*0.9f, GameManager.buttonDefaultSize_*0.9f, GameManager.buttonDefaultSize_*0.9f);
-				prevColl_ = null;
+				if(!Input.GetMouseButton(0)) prevColl_ = null;
 			}
 		}
 

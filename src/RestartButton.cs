@@ -38,7 +38,7 @@ public class RestartButton : MonoBehaviour {
 			if(Application.platform != RuntimePlatform.IPhonePlayer
 			   && Application.platform != RuntimePlatform.Android){
 				transform.localScale = new Vector3(GameManager.buttonDefaultSize_*0.9f, GameManager.buttonDefaultSize_*0.9f, GameManager.buttonDefaultSize_*0.9f);
-				prevColl_ = null;
+				if(!Input.GetMouseButton(0)) prevColl_ = null;
 			}
 		}
 		//Check if buttons are pressed 

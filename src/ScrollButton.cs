@@ -36,7 +36,7 @@ public class ScrollButton : MonoBehaviour {
 			if(Application.platform != RuntimePlatform.IPhonePlayer
 			   && Application.platform != RuntimePlatform.Android){
 				transform.localScale = new Vector3(GameManager.buttonDefaultSize_*0.5f, GameManager.buttonDefaultSize_*0.5f, GameManager.buttonDefaultSize_*0.5f);
-				prevColl_ = null;
+				if(!Input.GetMouseButton(0)) prevColl_ = null;
 			}
 		}
 
