@@ -102,6 +102,7 @@ public class Jobs : Play
 		Input.mouseHeld_ = true;
 		Host.Frame();
 		Assert.Equal(GameManager.buttonHoverSize_ * 0.9f, restart.transform.localScale.x, 4);
+		// A frame with the mouse up, so the click below is a new hover.
 		Host.Frame();
 
 		Assert.Contains("sound hover", Run("click RestartButton"));
