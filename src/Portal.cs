@@ -123,8 +123,7 @@ public class Portal : MonoBehaviour {
 		}
 
 		if(portalMatch){
-			Vector3 pos = portalMatch.transform.position;
-			playerControl_.transform.position = new Vector3(pos.x,pos.y,pos.z);
+			playerControl_.transform.position = portalMatch.transform.position;
 			playerControl_.SetCamDirection(portalMatch.portalDir_);
 		}
 	}

@@ -56,10 +56,10 @@ public class Rankings : MonoBehaviour {
 			//iOS
 			if (Input.touchCount > 0) {
 				if (Input.GetTouch(0).phase == TouchPhase.Ended){
-					gameManager_.CheckButton(new Vector2(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y));	
+					gameManager_.CheckButton(Input.GetTouch(0).position);	
 				}
 				else{
-					gameManager_.CheckButton(new Vector2(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y), false);
+					gameManager_.CheckButton(Input.GetTouch(0).position, false);
 				}
 			}
 			else {
@@ -72,10 +72,10 @@ public class Rankings : MonoBehaviour {
 
 			//Check if buttons are pressed 
 			if(Input.GetMouseButtonUp(0)){
-				gameManager_.CheckButton(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z));			
+				gameManager_.CheckButton(Input.mousePosition);			
 			}
 			else if(Input.GetMouseButton(0)){
-				gameManager_.CheckButton(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z),false);
+				gameManager_.CheckButton(Input.mousePosition,false);
 			}
 		}
 
@@ -165,7 +165,7 @@ public class Rankings : MonoBehaviour {
 		}
 
 		// Always starts at the first page, matching currentRankingsPage_ reset in StartUp.
-		UpdateRankingsPage(ref list, maxRanks_ * 0);
+		UpdateRankingsPage(ref list, 0);
 		
 	}
 

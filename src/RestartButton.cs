@@ -28,10 +28,10 @@ public class RestartButton : MonoBehaviour {
 		//iOS
 		if (Input.touchCount > 0) {
 			if (Input.GetTouch(0).phase == TouchPhase.Ended){
-				CheckButton(new Vector2(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y));	
+				CheckButton(Input.GetTouch(0).position);	
 			}
 			else{
-				CheckButton(new Vector2(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y), false);
+				CheckButton(Input.GetTouch(0).position, false);
 			}
 		}
 		else {
@@ -43,10 +43,10 @@ public class RestartButton : MonoBehaviour {
 		}
 		//Check if buttons are pressed 
 		if(Input.GetMouseButtonUp(0)){
-			CheckButton(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z));			
+			CheckButton(Input.mousePosition);			
 		}
 		else if(Input.GetMouseButton(0)){
-			CheckButton(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z),false);
+			CheckButton(Input.mousePosition,false);
 		}
 	}
 
