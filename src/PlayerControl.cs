@@ -274,9 +274,9 @@ public class PlayerControl : MonoBehaviour
 
 			// Jumps against gravity. With gravity (0,-90) and jumpForce 1000 at a 0.02 s step,
 			// this adds (0,20) to the per-step displacement.
-			Vector3 cpg = new Vector3(Physics2D.gravity.x, Physics2D.gravity.y);
-			cpg.Normalize();
-			moveDirection_ += new Vector3(-cpg.x * jumpForce * Time.deltaTime, - cpg.y * jumpForce * Time.deltaTime, 0f);
+			Vector3 gravityDir = new Vector3(Physics2D.gravity.x, Physics2D.gravity.y);
+			gravityDir.Normalize();
+			moveDirection_ += new Vector3(-gravityDir.x * jumpForce * Time.deltaTime, - gravityDir.y * jumpForce * Time.deltaTime, 0f);
 
 			jump = false;
 			grounded_ = false;
@@ -306,8 +306,8 @@ public class PlayerControl : MonoBehaviour
 		{
 			userPicSet_ = true;
 			// The user texture must cover this 128x128 rect, or Sprite.Create throws.
-			Rect tempRect = new Rect(userPic_.sprite.rect.x, userPic_.sprite.rect.y, 128, 128);
-			userPic_.sprite = Sprite.Create((Texture2D)GameStateManager.UserTexture, tempRect, new Vector2(0.5f, 0.5f));
+			Rect picRect = new Rect(userPic_.sprite.rect.x, userPic_.sprite.rect.y, 128, 128);
+			userPic_.sprite = Sprite.Create((Texture2D)GameStateManager.UserTexture, picRect, new Vector2(0.5f, 0.5f));
 
 			userPic_.renderer.enabled = true;
 			userPicBorder_.renderer.enabled = true;
@@ -480,7 +480,7 @@ public class PlayerControl : MonoBehaviour
 
 	public void SetVisibility(bool val)
 	{
-		for(int i = 0, childCount = spriteRendererList_.Count; i < childCount; ++i)
+		for(int i = 0, count = spriteRendererList_.Count; i < count; ++i)
 		{
 			spriteRendererList_[i].renderer.enabled = val;
 		}
@@ -488,7 +488,7 @@ public class PlayerControl : MonoBehaviour
 
 	public void ResetPortals()
 	{
-		for(int i = 0, childCount = portalList_.Count; i < childCount; ++i)
+		for(int i = 0, count = portalList_.Count; i < count; ++i)
 		{
 			portalList_[i].ResetPortal();
 		}
@@ -563,21 +563,21 @@ public class PlayerControl : MonoBehaviour
 		if(!startMoving_){return;}
 
 		SetGravityAndRotation();
-		Vector3 gPerimeter;
+		Vector3 gravityStep;
 
 		if(!movingForward_ || moveFloat < float.Epsilon)
 		{
 			//if it's not moving forward, let gravity pull you down
-			gPerimeter = new Vector3(Time.deltaTime * Physics2D.gravity.x, Time.deltaTime * Physics2D.gravity.y);
+			gravityStep = new Vector3(Time.deltaTime * Physics2D.gravity.x, Time.deltaTime * Physics2D.gravity.y);
 
 			// While falling, gravity builds up only in the air, and the sideways part is removed.
 			if(!grounded_)
 			{
-				moveDirection_ += gPerimeter;
+				moveDirection_ += gravityStep;
 			}
 
-			gPerimeter.Normalize();
-			moveDirection_ = new Vector3(moveDirection_.x * Mathf.Abs(gPerimeter.x), moveDirection_.y * Mathf.Abs(gPerimeter.y), 0f);
+			gravityStep.Normalize();
+			moveDirection_ = new Vector3(moveDirection_.x * Mathf.Abs(gravityStep.x), moveDirection_.y * Mathf.Abs(gravityStep.y), 0f);
 			charController_.Move(moveDirection_);
 			return;
 		}
@@ -602,20 +602,20 @@ public class PlayerControl : MonoBehaviour
 			moveDirection_ = new Vector3(moveDirection_.x, maxSpeed * moveFloat, 0);
 		}
 		
-		gPerimeter = new Vector3(0,0,0);
-		gPerimeter.x = Time.deltaTime * Physics2D.gravity.x;
-		gPerimeter.y = Time.deltaTime * Physics2D.gravity.y;
+		gravityStep = new Vector3(0,0,0);
+		gravityStep.x = Time.deltaTime * Physics2D.gravity.x;
+		gravityStep.y = Time.deltaTime * Physics2D.gravity.y;
 		
-		moveDirection_.x += gPerimeter.x;
-		moveDirection_.y += gPerimeter.y;
+		moveDirection_.x += gravityStep.x;
+		moveDirection_.y += gravityStep.y;
 		
 		// When on the ground and outside a jump, this zeroes the gravity-axis component. With
 		// gravity (0,-90), x*|0-1| keeps x and y*|1-1| gives 0.
 		if(grounded_ && jumpTimer_ < 0f)
 		{
-			gPerimeter = new Vector3(Physics2D.gravity.x, Physics2D.gravity.y);
-			gPerimeter.Normalize();
-			moveDirection_ = new Vector3(moveDirection_.x * Mathf.Abs(Mathf.Abs(gPerimeter.x) - 1), moveDirection_.y * Mathf.Abs(Mathf.Abs(gPerimeter.y) - 1), 0f);
+			gravityStep = new Vector3(Physics2D.gravity.x, Physics2D.gravity.y);
+			gravityStep.Normalize();
+			moveDirection_ = new Vector3(moveDirection_.x * Mathf.Abs(Mathf.Abs(gravityStep.x) - 1), moveDirection_.y * Mathf.Abs(Mathf.Abs(gravityStep.y) - 1), 0f);
 		}
 			
 		charController_.Move(moveDirection_);
