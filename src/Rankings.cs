@@ -109,12 +109,12 @@ public class Rankings : MonoBehaviour {
 		// Photo renderers are looked up only once, so later calls reuse the same lists.
 		if(friendPhotoList_.Count == 0){
 			for(int i = 0; i < maxRanks_; i++){
-				SpriteRenderer temp = picParent_.FindChild("FriendPic"+i).GetComponent<SpriteRenderer>();
-				friendPhotoList_.Add(temp);
-				temp.enabled = false;
-				SpriteRenderer tempBorder = picBorderParent_.FindChild("FriendPicBorder"+i).GetComponent<SpriteRenderer>();
-				friendPhotoBorderList_.Add(tempBorder);
-				tempBorder.enabled = false;
+				SpriteRenderer photo = picParent_.FindChild("FriendPic"+i).GetComponent<SpriteRenderer>();
+				friendPhotoList_.Add(photo);
+				photo.enabled = false;
+				SpriteRenderer photoBorder = picBorderParent_.FindChild("FriendPicBorder"+i).GetComponent<SpriteRenderer>();
+				friendPhotoBorderList_.Add(photoBorder);
+				photoBorder.enabled = false;
 			}
 		}
 		
@@ -246,33 +246,33 @@ public class Rankings : MonoBehaviour {
 
 		int count = list.Count;
 
-		int i2 = 0;
+		int row = 0;
 		for(int i = startingIndex; i < startingIndex+maxRanks_; i++){
 			//Full list of friends loaded
 			if(i >= count) return;
-			string temp = list[i].username;
-			if(temp.Length > maxCharsInName_) {
-				temp = temp.Remove(maxCharsInName_);
-				temp += "...";
+			string username = list[i].username;
+			if(username.Length > maxCharsInName_) {
+				username = username.Remove(maxCharsInName_);
+				username += "...";
 			}
-			rankingNameText_.text += temp + System.Environment.NewLine;
+			rankingNameText_.text += username + System.Environment.NewLine;
 			rankingNameText_.text += System.Environment.NewLine;
 			rankingScoreText_.text += list[i].score + System.Environment.NewLine;
 			rankingScoreText_.text += System.Environment.NewLine;
-			// i2 is the row on this page while i indexes the whole list. A photo slot is shown
+			// row counts the rows on this page while i indexes the whole list. A photo slot is shown
 			// only if it already holds a sprite, whose rect origin is reused with a 128x128 size.
-			if(friendPhotoList_[i2] && friendPhotoList_[i2].sprite){
-				Rect rect = new Rect(friendPhotoList_[i2].sprite.rect.x,
-				                     friendPhotoList_[i2].sprite.rect.y,
+			if(friendPhotoList_[row] && friendPhotoList_[row].sprite){
+				Rect rect = new Rect(friendPhotoList_[row].sprite.rect.x,
+				                     friendPhotoList_[row].sprite.rect.y,
 				                     128,128);
 				// Without a texture the slot stays hidden.
 				if(list[i].texture != null){
-					friendPhotoList_[i2].sprite = Sprite.Create(list[i].texture, rect, new Vector2(0.5f,0.5f));
-					friendPhotoList_[i2].enabled = true;
-					friendPhotoBorderList_[i2].enabled = true;
+					friendPhotoList_[row].sprite = Sprite.Create(list[i].texture, rect, new Vector2(0.5f,0.5f));
+					friendPhotoList_[row].enabled = true;
+					friendPhotoBorderList_[row].enabled = true;
 				}
 			}
-			i2++;
+			row++;
 
 		}
 	}
