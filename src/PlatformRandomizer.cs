@@ -31,14 +31,14 @@ public class PlatformRandomizer : MonoBehaviour {
 			// "PlatformTile2" splits into "PlatformTil" and "2", which goes to list 1. Inactive
 			// children are skipped and never join a list.
 			string [] split = childGO.name.Split(new Char[] {'e'});
-			int split1 = int.Parse(split[1]);
+			int envSetNum = int.Parse(split[1]);
 			if(split[0] == "PlatformTil")
 			{
-				platformList_[split1 - 1].Add(childGO);
+				platformList_[envSetNum - 1].Add(childGO);
 			}
 			else if(split[0] == "GrassTil")
 			{
-				grassList_[split1 - 1].Add(childGO);
+				grassList_[envSetNum - 1].Add(childGO);
 			}
 			childGO.SetActive(false);
 		}
