@@ -3,8 +3,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job of the game, as a player plays it.</summary>
-public class Jobs : Play
+/// <summary>One test for each thing the game does, as a player plays it.</summary>
+public class Gameplay : Play
 {
 	[Fact]
 	public void StartRun_ATapOnceTheCameraHasSettledStartsTheRun()
